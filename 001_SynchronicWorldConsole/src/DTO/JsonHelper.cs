@@ -40,5 +40,14 @@ namespace Synchronic_World_Console.DTO
             return (sr.ReadToEnd());
         }
 
+        /// <summary>
+        /// Reads JSON text, as getJsonFromObject writes it, into an object of type T.
+        /// </summary>
+        public T getObjectFromJson<T>(string json)
+        {
+            System.IO.MemoryStream stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(json));
+            return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(stream);
+        }
+
     }
 }

@@ -95,8 +95,7 @@ namespace Synchronic_World_Console.FONCTION
 
         public static bool listEventContribution(string uri)
         {
-            // The heading says "User" even though this lists event contributions.
-            Console.WriteLine("\n # List User Contributions # \n");
+            Console.WriteLine("\n # List Event Contributions # \n");
             Events.listEvents(url.URIbase + url.listEvent);
             int id = getId("\n Enter the Event ID : ");
 

@@ -134,7 +134,7 @@ namespace Synchronic_World_Console.FONCTION
             // above is printed before the outcome is known.
             byte[] result = wc.UploadData(uri, dataStream);
 
-            return "aaa";
+            return Encoding.ASCII.GetString(result);
 
         }
 
@@ -267,7 +267,7 @@ namespace Synchronic_World_Console.FONCTION
             wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
             byte[] result = wc.UploadData(uri, dataStream);
 
-            return "aaa";
+            return Encoding.ASCII.GetString(result);
         }
 
         //DOES A EVENT EXIST FILTER BY DATE OR NAME

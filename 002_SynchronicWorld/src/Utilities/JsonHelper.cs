@@ -37,6 +37,12 @@ namespace Synchronic_World.Utilities
             return streamReader.ReadToEnd();
         }
 
+        public T getObjectFromJson<T>(string json)
+        {
+            System.IO.MemoryStream objectStream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(json));
+            return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(objectStream);
+        }
+
         public void preprareJsonResponse(HttpResponseBase Response, string jsonStr)
         {
             // Clear drops output buffered earlier; End then ends the request, so code after this

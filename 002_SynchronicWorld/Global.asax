@@ -1,0 +1,1 @@
+<%@ Application Inherits="Synchronic_World.MvcApplication" Language="C#" %>

@@ -1,0 +1,100 @@
+using Synchronic_World.DTO;
+using Synchronic_World.Models.DTO;
+using Synchronic_World.Service;
+using Synchronic_World.Utilities;
+using System.Collections.Generic;
+using System.Web.Mvc;
+
+namespace Synchronic_World.Controllers
+{
+    /// <summary>
+    /// The event actions the console client calls; a posted event comes as the form value "event".
+    /// </summary>
+    public class EventController : Controller
+    {
+        private JsonHelper json = JsonHelper.getInstance();
+        private EventService service = EventService.getInstance();
+
+        /// <summary>
+        /// All events, or those of a status or of a type when the query names one.
+        /// </summary>
+        public void List(string status, string type)
+        {
+            List<EventDto> events = status != null ? service.GetByStatus(status)
+                : type != null ? service.GetByEventType(type)
+                : service.getAll();
+            if (events.Count == 0)
+            {
+                json.preprareTextResponse(Response, "no event found");
+            }
+            else
+            {
+                json.preprareJsonResponse(Response, json.getJsonFromObject(events, typeof(List<EventDto>)));
+            }
+        }
+
+        public void Add()
+        {
+            service.add(json.getObjectFromJson<EventDto>(Request.Form["event"]));
+            json.preprareTextResponse(Response, "ok");
+        }
+
+        public void Update(int id)
+        {
+            json.preprareTextResponse(Response, service.Update(json.getObjectFromJson<EventDto>(Request.Form["event"]), id));
+        }
+
+        public void Delete(int id)
+        {
+            json.preprareTextResponse(Response, service.Delete(id));
+        }
+
+        /// <summary>
+        /// "True" or "False": by the date's seconds when the query gives them, else by name.
+        /// </summary>
+        public void Exists(string name, long? seconds)
+        {
+            bool exists = seconds.HasValue ? service.Exists(seconds.Value) : service.Exists(name);
+            json.preprareTextResponse(Response, exists.ToString());
+        }
+
+        public void Between(long a, long b)
+        {
+            json.preprareJsonResponse(Response, json.getJsonFromObject(service.GetBetween(a, b), typeof(List<EventDto>)));
+        }
+
+        public void DeleteClosed()
+        {
+            json.preprareTextResponse(Response, service.DeleteClosed());
+        }
+
+        public void UpdatePending()
+        {
+            json.preprareTextResponse(Response, service.UpdatePending());
+        }
+
+        public void AddUser(int userId, int eventId)
+        {
+            json.preprareTextResponse(Response, service.AddUser(userId, eventId));
+        }
+
+        /// <summary>
+        /// An event that is missing or not open has no participant list: it answers an empty one.
+        /// </summary>
+        public void Participants(int id)
+        {
+            List<UserDto> users = service.getParticipants(id) ?? new List<UserDto>();
+            json.preprareJsonResponse(Response, json.getJsonFromObject(users, typeof(List<UserDto>)));
+        }
+
+        public void Types()
+        {
+            json.preprareJsonResponse(Response, json.getJsonFromObject(EventTypeService.getInstance().getAll(), typeof(List<EventTypeDto>)));
+        }
+
+        public void Statuses()
+        {
+            json.preprareJsonResponse(Response, json.getJsonFromObject(StatusService.getInstance().getAll(), typeof(List<StatusDto>)));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Synchronic_World.Models.Entities
+{
+    public class StatusEntity
+    {
+        [Key]
+        public int StatusId { get; set; }
+        public string Name { get; set; }
+    }
+}
