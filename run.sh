@@ -11,11 +11,11 @@ pids=()
 trap '[ ${#pids[@]} -eq 0 ] || kill "${pids[@]}" 2>/dev/null || true' EXIT
 
 build() {
-    dotnet build SynchronicWorld.slnx -nologo -v q
+    dotnet build SynchronicWorld.slnx -nologo -v q -clp:ErrorsOnly
 }
 
 admin() {
-    runuser -u postgres -- psql -qtAX -v ON_ERROR_STOP=1 "$@"
+    PGOPTIONS="-c client_min_messages=warning" runuser -u postgres -- psql -qtAX -v ON_ERROR_STOP=1 "$@"
 }
 
 # database NAME [anew]: starts PostgreSQL; a database that is not there yet (or is made anew) gets
