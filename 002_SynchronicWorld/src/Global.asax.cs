@@ -18,5 +18,10 @@ namespace Synchronic_World
         {
             RegisterRoutes(RouteTable.Routes);
         }
+
+        protected void Application_EndRequest()
+        {
+            (Context.Items[typeof(Models.Entities.SynchronicWorldContext)] as System.IDisposable)?.Dispose();
+        }
     }
 }

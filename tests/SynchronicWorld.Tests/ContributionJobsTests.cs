@@ -10,7 +10,7 @@ namespace SynchronicWorld.Tests
     /// </summary>
     public class ContributionJobsTests
     {
-        private readonly string pseudo = Unique("user"), eventName = Unique("event");
+        private readonly string pseudo = Unique("Zoé&user+"), eventName = Unique("Fête+event&");
         private readonly int user, evt;
 
         public ContributionJobsTests()

@@ -22,17 +22,17 @@ namespace SynchronicWorld.Tests
         [Fact]
         public void AddEventStoresTheChosenTypeAndStatus()
         {
-            string name = Unique("add");
+            string name = Unique("Fête+add");
 
-            Assert.Contains("ok", Menu(6, name, "Address", "Description", "31-12-2031-20-15", 2, 3));
-            Assert.Equal(1, Count("EventEntities", "\"Name\" = @p0 AND \"Date\" = '2031-12-31 20:15' AND \"EventType_EventTypeId\" = 2 AND \"Status_StatusId\" = 3", name));
+            Assert.Contains("ok", Menu(6, name, "Address", "Jazz & café 100%", "31-12-2031-20-15", 2, 3));
+            Assert.Equal(1, Count("EventEntities", "\"Name\" = @p0 AND \"Description\" = 'Jazz & café 100%' AND \"Date\" = '2031-12-31 20:15' AND \"EventType_EventTypeId\" = 2 AND \"Status_StatusId\" = 3", name));
         }
 
         [Fact]
         public void UpdateEventRewritesEveryField()
         {
             int id = NewEvent(Unique("old"), "Open", new DateTime(2030, 1, 1));
-            string name = Unique("new");
+            string name = Unique("Noël & new+");
 
             Assert.Contains("ok", Menu(7, id, name, "New address", "New description", "01-06-2032-09-00", 4, 2));
             Assert.Equal(1, Count("EventEntities", "\"EventId\" = @p0 AND \"Name\" = @p1 AND \"Address\" = 'New address' AND \"Description\" = 'New description' "
@@ -51,7 +51,7 @@ namespace SynchronicWorld.Tests
         [Fact]
         public void FindEventByNameOrByDate()
         {
-            string name = Unique("find");
+            string name = Unique("Fête+find&");
             NewEvent(name, "Open", new DateTime(2035, 5, 6, 7, 8, 0));
 
             string output = Menu(9, name, 9, "06-05-2035-07-08", 9, "06-05-2035-07-09", 9, Unique("none"));
@@ -75,7 +75,7 @@ namespace SynchronicWorld.Tests
         }
 
         [Fact]
-        public void EventsByStatusOrByTypeOrAllWhenNeitherIsChosen()
+        public void EventsByStatusOrByTypeAndNoneWhenNeitherIsChosen()
         {
             string closedConcert = Unique("closed"), openSport = Unique("sport");
             NewEvent(closedConcert, "Closed", new DateTime(2030, 1, 1));
@@ -88,8 +88,8 @@ namespace SynchronicWorld.Tests
             Assert.Contains(openSport, searches[2]);
             Assert.DoesNotContain(closedConcert, searches[2]);
             Assert.Contains("I don't understand", searches[3]);
-            Assert.Contains(closedConcert, searches[3]);
-            Assert.Contains(openSport, searches[3]);
+            Assert.DoesNotContain(closedConcert, searches[3]);
+            Assert.DoesNotContain(openSport, searches[3]);
         }
 
         [Fact]

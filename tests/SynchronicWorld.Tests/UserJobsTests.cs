@@ -1,3 +1,7 @@
+using Synchronic_World_Console.UTILITIES;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using Xunit;
 using static SynchronicWorld.Tests.Fixture;
 
@@ -15,25 +19,28 @@ namespace SynchronicWorld.Tests
             int id = NewUser(pseudo);
 
             Assert.Contains(id + "    " + pseudo + "@example.com    " + pseudo, Menu(1));
+            // Lists asked for at the same time all answer.
+            var lists = Enumerable.Range(0, 30).Select(i => Task.Run(() => new WebClient().DownloadString(url.URIbase + url.listUser))).ToArray();
+            Assert.All(lists, list => Assert.Contains(pseudo, list.Result));
         }
 
         [Fact]
         public void AddUserAsksAgainForAnEmptyNameOrABadMailThenStoresTheUser()
         {
-            string pseudo = Unique("add");
+            string pseudo = Unique("Zoé+Amélie&"), mail = Unique("zoe+") + "@mail.org";
 
-            string output = Menu(2, "", pseudo, "not-a-mail", pseudo + "@mail.org");
+            string output = Menu(2, "", pseudo, "not-a-mail", mail);
 
             Assert.Equal(2, output.Split(new[] { "Wrong Input" }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("ok", output);
-            Assert.Equal(1, Count("UserEntities", "\"Pseudo\" = @p0 AND \"Mail\" = @p1", pseudo, pseudo + "@mail.org"));
+            Assert.Equal(1, Count("UserEntities", "\"Pseudo\" = @p0 AND \"Mail\" = @p1", pseudo, mail));
         }
 
         [Fact]
         public void UpdateUserChangesNameAndMail()
         {
             int id = NewUser(Unique("old"));
-            string pseudo = Unique("new");
+            string pseudo = Unique("René+Anaïs & ");
 
             Menu(3, id, pseudo, "new@mail.org");
 

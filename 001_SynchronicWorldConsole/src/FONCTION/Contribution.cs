@@ -50,7 +50,7 @@ namespace Synchronic_World_Console.FONCTION
             WebClient client = new WebClient();
             
             //on crée la chaine qui va être envoyée via le post
-            string data = "contribution=" + JsonHelper.getInstance().getJsonFromObject(contribution,typeof(ContributionDto));
+            string data = "contribution=" + Uri.EscapeDataString(JsonHelper.getInstance().getJsonFromObject(contribution,typeof(ContributionDto)));
             //on transforme la chaine en tableau de byte
             byte[] postArray = Encoding.ASCII.GetBytes(data);
 

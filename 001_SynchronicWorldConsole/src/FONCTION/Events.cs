@@ -117,17 +117,17 @@ namespace Synchronic_World_Console.FONCTION
             eventDto.Status = Events.setEventStatus();
             
             //JSON TO STRING
-            LstEvent = "event="+JsonHelper.getInstance().getJsonFromObject(eventDto,typeof(EventDto));
+            LstEvent = JsonHelper.getInstance().getJsonFromObject(eventDto,typeof(EventDto));
             //DELETE THE TIMEZONE INFO OF THE JSON
             LstEvent = LstEvent.Replace("+0200", "");
             // Only the "+0200" and "+0100" offset suffixes are removed from the serialized date.
             // Any other offset stays in the body.
             LstEvent = LstEvent.Replace("+0100", "");
             //SEND REQUEST
-            byte[] dataStream = Encoding.ASCII.GetBytes(LstEvent);
+            byte[] dataStream = Encoding.ASCII.GetBytes("event=" + Uri.EscapeDataString(LstEvent));
 
-            // Encoding.ASCII turns any non-ASCII character of the body into '?'. The body is sent
-            // as typed, without form escaping.
+            // The JSON is form-escaped, non-ASCII characters as their UTF-8 bytes, so the body is
+            // plain ASCII.
             Console.WriteLine("Add of the event...");
             wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
             // UploadData sends a POST and throws WebException on an error status, so the message
@@ -256,12 +256,12 @@ namespace Synchronic_World_Console.FONCTION
             eventDto.Status = Events.setEventStatus();
             
             //JSON TO STRING
-            var LstEvent = "event="+JsonHelper.getInstance().getJsonFromObject(eventDto,typeof(EventDto));
+            var LstEvent = JsonHelper.getInstance().getJsonFromObject(eventDto,typeof(EventDto));
             // The offset suffixes are stripped the same way as in addEvent, so both requests send
             // dates in the same form.
             LstEvent = LstEvent.Replace("+0200", "");
             LstEvent = LstEvent.Replace("+0100", "");
-            byte[] dataStream = Encoding.ASCII.GetBytes(LstEvent);
+            byte[] dataStream = Encoding.ASCII.GetBytes("event=" + Uri.EscapeDataString(LstEvent));
 
             Console.WriteLine("Update of the event...");
             wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
@@ -290,8 +290,8 @@ namespace Synchronic_World_Console.FONCTION
                 Console.WriteLine("Filter by Date : {0} (Timestamp : {1})",timestamp, TimestampLong);
             }catch{
                 // Any text that is not a valid date, even text containing hyphens, is searched as
-                // a name and appended as typed.
-                uri = uri + url.existEventByName + choice;
+                // a name, escaped for the query string.
+                uri = uri + url.existEventByName + Uri.EscapeDataString(choice);
                 Console.WriteLine("Filter by Name : " + choice);
             }
 
@@ -329,12 +329,11 @@ namespace Synchronic_World_Console.FONCTION
             var date2 = "";
 
             // Both dates are asked again until the first is not later than the second; equal dates
-            // are accepted. int.Parse throws OverflowException for dates whose seconds exceed
-            // Int32.MaxValue, that is after 19-01-2038 03:14 UTC.
+            // are accepted.
             do{
                 date1 = getDate("Please enter the first date as DD-MM-YYYY-HH-MM: ");
                 date2 = getDate("Please enter the second date as DD-MM-YYYY-HH-MM: ");
-            }while(int.Parse(date1) > int.Parse(date2));
+            }while(long.Parse(date1) > long.Parse(date2));
 
             // Example path suffix: "1451001600/1451068200".
             uri = uri + date1 + "/" + date2;
@@ -382,11 +381,10 @@ namespace Synchronic_World_Console.FONCTION
                 case 2:
                     uri = uri + url.listEventByType + Events.setEventType();
                     break;
-                // On any other choice, uri is left unchanged and the request below is still sent
-                // without a filter segment.
+                // On any other choice, no search is sent.
                 default:
                     Console.WriteLine("I don't understand. Please renew your action.");
-                    break;
+                    return false;
             }
 
             WebClient wc = new WebClient();

@@ -68,7 +68,7 @@ public static string addUser(string uri) {
     }
 
     // UserId is left unset for a new user, so it is serialized with its default value.
-    var LstUser = "user=" + JsonHelper.getInstance().getJsonFromObject(userDto, typeof(UserDto));
+    var LstUser = "user=" + Uri.EscapeDataString(JsonHelper.getInstance().getJsonFromObject(userDto, typeof(UserDto)));
     byte[] dataStream = Encoding.ASCII.GetBytes(LstUser);
     Console.WriteLine("Add of the user : {0}, {1}", userDto.Pseudo, userDto.Mail);
     wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
@@ -161,7 +161,7 @@ public static string addUser(string uri) {
 
                     
             //OBJECT TO JSON
-            var LstEvent = "user="+JsonHelper.getInstance().getJsonFromObject(userDto,typeof(UserDto));
+            var LstEvent = "user="+Uri.EscapeDataString(JsonHelper.getInstance().getJsonFromObject(userDto,typeof(UserDto)));
             byte[] dataStream = Encoding.ASCII.GetBytes(LstEvent);
 
 

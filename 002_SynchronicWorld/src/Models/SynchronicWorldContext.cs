@@ -1,10 +1,12 @@
 using System.Data.Entity;
+using System.Web;
 
 namespace Synchronic_World.Models.Entities
 {
     /// <summary>
-    /// The one Entity Framework context that every service shares, on the connection string
-    /// "SynchronicWorldContext". Navigations load lazily.
+    /// The Entity Framework context that every service shares, on the connection string
+    /// "SynchronicWorldContext": one for each web request, as a context is not safe for two
+    /// threads at once, and one for use outside a request. Navigations load lazily.
     /// </summary>
     public class SynchronicWorldContext : DbContext
     {
@@ -12,11 +14,17 @@ namespace Synchronic_World.Models.Entities
 
         public static SynchronicWorldContext getInstance()
         {
-            if (instance == null)
+            if (HttpContext.Current == null)
             {
-                instance = new SynchronicWorldContext();
+                return instance ?? (instance = new SynchronicWorldContext());
             }
-            return instance;
+            var context = HttpContext.Current.Items[typeof(SynchronicWorldContext)] as SynchronicWorldContext;
+            if (context == null)
+            {
+                context = new SynchronicWorldContext();
+                HttpContext.Current.Items[typeof(SynchronicWorldContext)] = context;
+            }
+            return context;
         }
 
         private SynchronicWorldContext() : base("name=SynchronicWorldContext") { }

@@ -12,7 +12,7 @@ namespace Synchronic_World.Service
     /// </summary>
     public class ContributionService
     {
-        private static SynchronicWorldContext dbContext = SynchronicWorldContext.getInstance();
+        private static SynchronicWorldContext dbContext { get { return SynchronicWorldContext.getInstance(); } }
 
         private static ContributionService instance;
         public static ContributionService getInstance()

@@ -11,7 +11,7 @@ namespace Synchronic_World.Service
     /// </summary>
     public class ContributionTypeService
     {
-        private static SynchronicWorldContext dbContext = SynchronicWorldContext.getInstance();
+        private static SynchronicWorldContext dbContext { get { return SynchronicWorldContext.getInstance(); } }
 
         private static ContributionTypeService instance;
         public static ContributionTypeService getInstance()

@@ -8,12 +8,12 @@ using System.Web;
 namespace Synchronic_World.Service
 {
     /// <summary>
-    /// Singleton service over the context taken from SynchronicWorldContext.getInstance() when the
-    /// class is first used. Every method below reads and saves through that one context.
+    /// Singleton service over the context that SynchronicWorldContext.getInstance() gives for the
+    /// current request. Every method below reads and saves through that context.
     /// </summary>
     public class EventService
     {
-        private static SynchronicWorldContext dbContext = SynchronicWorldContext.getInstance();
+        private static SynchronicWorldContext dbContext { get { return SynchronicWorldContext.getInstance(); } }
 
         private static EventService instance;
         public static EventService getInstance()

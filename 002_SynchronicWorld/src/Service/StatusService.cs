@@ -12,7 +12,7 @@ namespace Synchronic_World.Service
     /// </summary>
     public class StatusService
     {
-        private static SynchronicWorldContext dbContext = SynchronicWorldContext.getInstance();
+        private static SynchronicWorldContext dbContext { get { return SynchronicWorldContext.getInstance(); } }
         private static StatusService instance;
 
         public static StatusService getInstance()

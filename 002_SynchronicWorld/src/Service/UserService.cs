@@ -17,9 +17,9 @@ namespace Synchronic_World.Service
         /// </summary>
         private static UserService instance;
         /// <summary>
-        /// le service est construit sur la même instance de base de données
+        /// le service travaille sur le contexte de la requête en cours
         /// </summary>
-        private static SynchronicWorldContext dbContext = SynchronicWorldContext.getInstance();
+        private static SynchronicWorldContext dbContext { get { return SynchronicWorldContext.getInstance(); } }
 
         /// <summary>
         /// méthode retournant toujours la même instance de la classe UserService
