@@ -24,7 +24,7 @@ namespace Synchronic_World.Controllers
         public void Add()
         {
             service.add(json.getObjectFromJson<ContributionDto>(Request.Form["contribution"]));
-            json.preprareTextResponse(Response, "ok");
+            json.prepareTextResponse(Response, "ok");
         }
 
         public void ByUser(int id)
@@ -39,12 +39,12 @@ namespace Synchronic_World.Controllers
 
         public void DeleteByUser(int id)
         {
-            json.preprareTextResponse(Response, service.DeleteByUser(id));
+            json.prepareTextResponse(Response, service.DeleteByUser(id));
         }
 
         public void Types()
         {
-            json.preprareJsonResponse(Response, json.getJsonFromObject(ContributionTypeService.getInstance().getAll(), typeof(List<ContributionTypeDto>)));
+            json.prepareJsonResponse(Response, json.getJsonFromObject(ContributionTypeService.getInstance().getAll(), typeof(List<ContributionTypeDto>)));
         }
 
         /// <summary>
@@ -54,11 +54,11 @@ namespace Synchronic_World.Controllers
         {
             if (contributions.Count == 0)
             {
-                json.preprareTextResponse(Response, "no contribution found");
+                json.prepareTextResponse(Response, "no contribution found");
             }
             else
             {
-                json.preprareJsonResponse(Response, json.getJsonFromObject(contributions, typeof(List<ContributionDto>)));
+                json.prepareJsonResponse(Response, json.getJsonFromObject(contributions, typeof(List<ContributionDto>)));
             }
         }
     }

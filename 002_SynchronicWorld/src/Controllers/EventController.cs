@@ -25,28 +25,28 @@ namespace Synchronic_World.Controllers
                 : service.getAll();
             if (events.Count == 0)
             {
-                json.preprareTextResponse(Response, "no event found");
+                json.prepareTextResponse(Response, "no event found");
             }
             else
             {
-                json.preprareJsonResponse(Response, json.getJsonFromObject(events, typeof(List<EventDto>)));
+                json.prepareJsonResponse(Response, json.getJsonFromObject(events, typeof(List<EventDto>)));
             }
         }
 
         public void Add()
         {
             service.add(json.getObjectFromJson<EventDto>(Request.Form["event"]));
-            json.preprareTextResponse(Response, "ok");
+            json.prepareTextResponse(Response, "ok");
         }
 
         public void Update(int id)
         {
-            json.preprareTextResponse(Response, service.Update(json.getObjectFromJson<EventDto>(Request.Form["event"]), id));
+            json.prepareTextResponse(Response, service.Update(json.getObjectFromJson<EventDto>(Request.Form["event"]), id));
         }
 
         public void Delete(int id)
         {
-            json.preprareTextResponse(Response, service.Delete(id));
+            json.prepareTextResponse(Response, service.Delete(id));
         }
 
         /// <summary>
@@ -55,27 +55,27 @@ namespace Synchronic_World.Controllers
         public void Exists(string name, long? seconds)
         {
             bool exists = seconds.HasValue ? service.Exists(seconds.Value) : service.Exists(name);
-            json.preprareTextResponse(Response, exists.ToString());
+            json.prepareTextResponse(Response, exists.ToString());
         }
 
         public void Between(long a, long b)
         {
-            json.preprareJsonResponse(Response, json.getJsonFromObject(service.GetBetween(a, b), typeof(List<EventDto>)));
+            json.prepareJsonResponse(Response, json.getJsonFromObject(service.GetBetween(a, b), typeof(List<EventDto>)));
         }
 
         public void DeleteClosed()
         {
-            json.preprareTextResponse(Response, service.DeleteClosed());
+            json.prepareTextResponse(Response, service.DeleteClosed());
         }
 
         public void UpdatePending()
         {
-            json.preprareTextResponse(Response, service.UpdatePending());
+            json.prepareTextResponse(Response, service.UpdatePending());
         }
 
         public void AddUser(int userId, int eventId)
         {
-            json.preprareTextResponse(Response, service.AddUser(userId, eventId));
+            json.prepareTextResponse(Response, service.AddUser(userId, eventId));
         }
 
         /// <summary>
@@ -84,17 +84,17 @@ namespace Synchronic_World.Controllers
         public void Participants(int id)
         {
             List<UserDto> users = service.getParticipants(id) ?? new List<UserDto>();
-            json.preprareJsonResponse(Response, json.getJsonFromObject(users, typeof(List<UserDto>)));
+            json.prepareJsonResponse(Response, json.getJsonFromObject(users, typeof(List<UserDto>)));
         }
 
         public void Types()
         {
-            json.preprareJsonResponse(Response, json.getJsonFromObject(EventTypeService.getInstance().getAll(), typeof(List<EventTypeDto>)));
+            json.prepareJsonResponse(Response, json.getJsonFromObject(EventTypeService.getInstance().getAll(), typeof(List<EventTypeDto>)));
         }
 
         public void Statuses()
         {
-            json.preprareJsonResponse(Response, json.getJsonFromObject(StatusService.getInstance().getAll(), typeof(List<StatusDto>)));
+            json.prepareJsonResponse(Response, json.getJsonFromObject(StatusService.getInstance().getAll(), typeof(List<StatusDto>)));
         }
     }
 }

@@ -15,23 +15,23 @@ namespace Synchronic_World.Controllers
 
         public void List()
         {
-            json.preprareJsonResponse(Response, json.getJsonFromObject(UserService.getInstance().getAll(), typeof(List<UserDto>)));
+            json.prepareJsonResponse(Response, json.getJsonFromObject(UserService.getInstance().getAll(), typeof(List<UserDto>)));
         }
 
         public void Add()
         {
             UserService.getInstance().add(json.getObjectFromJson<UserDto>(Request.Form["user"]));
-            json.preprareTextResponse(Response, "ok");
+            json.prepareTextResponse(Response, "ok");
         }
 
         public void Update(int id)
         {
-            json.preprareTextResponse(Response, UserService.getInstance().Update(json.getObjectFromJson<UserDto>(Request.Form["user"]), id));
+            json.prepareTextResponse(Response, UserService.getInstance().Update(json.getObjectFromJson<UserDto>(Request.Form["user"]), id));
         }
 
         public void Delete(int id)
         {
-            json.preprareTextResponse(Response, UserService.getInstance().Delete(id));
+            json.prepareTextResponse(Response, UserService.getInstance().Delete(id));
         }
     }
 }

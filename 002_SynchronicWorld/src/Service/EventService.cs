@@ -51,8 +51,7 @@ namespace Synchronic_World.Service
         }
         public List<EventDto> getAll()
         {
-            var list = dbContext.Events;
-            return EventDto.entitiesToDtos(list.ToList());
+            return EventDto.entitiesToDtos(dbContext.Events.ToList());
         }
 
         public void add(EventDto evt)
@@ -83,8 +82,7 @@ namespace Synchronic_World.Service
                     eventToUpdate.EventType = updated.EventType;
                     eventToUpdate.Status = updated.Status;
                     dbContext.Events.Attach(eventToUpdate);
-                    var entry = dbContext.Entry(eventToUpdate);
-                    entry.State = System.Data.Entity.EntityState.Modified;
+                    dbContext.Entry(eventToUpdate).State = System.Data.Entity.EntityState.Modified;
                     dbContext.SaveChanges();
                 }
             }
@@ -198,9 +196,7 @@ namespace Synchronic_World.Service
             List<EventEntity> evtsResults = new List<EventEntity>();
             try
             {
-                List<EventEntity> evts = dbContext.Events.Where(e => e.Status.Name == statusName).ToList();
-
-                evtsResults = evts;
+                evtsResults = dbContext.Events.Where(e => e.Status.Name == statusName).ToList();
             }
             catch (Exception ex) { }
 
@@ -212,9 +208,7 @@ namespace Synchronic_World.Service
             List<EventEntity> evtsResults = new List<EventEntity>();
             try
             {
-                List<EventEntity> evts = dbContext.Events.Where(e => e.EventType.Name == eventTypeName).ToList();
-
-                evtsResults = evts;
+                evtsResults = dbContext.Events.Where(e => e.EventType.Name == eventTypeName).ToList();
             }
             catch (Exception ex) { }
 
@@ -255,13 +249,12 @@ namespace Synchronic_World.Service
             StatusEntity open = StatusService.getInstance().getStatusByName("Open");
             try
             {
-                List<EventEntity> evtsClosed = dbContext.Events.Where(e => e.Status.Name == "Pending").ToList();
-                foreach (EventEntity e in evtsClosed)
+                List<EventEntity> evtsPending = dbContext.Events.Where(e => e.Status.Name == "Pending").ToList();
+                foreach (EventEntity e in evtsPending)
                 {
                     dbContext.Events.Attach(e);
                     e.Status = open;
-                    var entry = dbContext.Entry(e);
-                    entry.State = System.Data.Entity.EntityState.Modified;
+                    dbContext.Entry(e).State = System.Data.Entity.EntityState.Modified;
                 }
                 dbContext.SaveChanges();
             }
@@ -285,8 +278,7 @@ namespace Synchronic_World.Service
             {
                 dbContext.Events.Attach(evt);
                 evt.Users.Add(user);
-                var entry = dbContext.Entry(evt);
-                entry.State = System.Data.Entity.EntityState.Modified;
+                dbContext.Entry(evt).State = System.Data.Entity.EntityState.Modified;
                 dbContext.SaveChanges();
                 return "ok";
             }

@@ -30,14 +30,12 @@ namespace Synchronic_World.Service
         /// </summary>
         public EventTypeEntity getEventTypeByName(string name)
         {
-            EventTypeEntity EvtType = dbContext.EventTypes.Where(e => e.Name == name).FirstOrDefault();
-            return EvtType;
+            return dbContext.EventTypes.Where(e => e.Name == name).FirstOrDefault();
         }
 
         public List<EventTypeDto> getAll()
         {
-            var list = dbContext.EventTypes;
-            return EventTypeDto.entitiesToDtos(list.ToList());
+            return EventTypeDto.entitiesToDtos(dbContext.EventTypes.ToList());
         }
 
     }

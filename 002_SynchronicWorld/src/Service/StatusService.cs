@@ -31,15 +31,13 @@ namespace Synchronic_World.Service
         /// </summary>
         public StatusEntity getStatusByName(string name)
         {
-            StatusEntity EvtType = dbContext.Status.Where(s => s.Name == name).FirstOrDefault();
-            return EvtType;
+            return dbContext.Status.Where(s => s.Name == name).FirstOrDefault();
 
         }
 
         public List<StatusDto> getAll()
         {
-            var list = dbContext.Status;
-            return StatusDto.entitiesToDtos(list.ToList());
+            return StatusDto.entitiesToDtos(dbContext.Status.ToList());
         }
     }
 }

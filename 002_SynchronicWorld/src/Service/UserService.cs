@@ -78,9 +78,8 @@ namespace Synchronic_World.Service
         /// <returns>la liste des utilisateurs</returns>
         public List<UserDto> getAll()
         {
-            var users = dbContext.Users;
             // ToList loads the whole Users table in one query before every row is converted.
-            return UserDto.entitiesToDtos(users.ToList());
+            return UserDto.entitiesToDtos(dbContext.Users.ToList());
         }
 
         /// <summary>
@@ -118,10 +117,9 @@ namespace Synchronic_World.Service
                     userToUpdate.Pseudo = userUpdated.Pseudo;
 
                     dbContext.Users.Attach(userToUpdate);
-                    var entry = dbContext.Entry(userToUpdate);
                     // Modified flags every property, so SaveChanges writes all columns of the row,
                     // not only the two copied ones.
-                    entry.State = System.Data.Entity.EntityState.Modified;
+                    dbContext.Entry(userToUpdate).State = System.Data.Entity.EntityState.Modified;
 
                     dbContext.SaveChanges();
                 }

@@ -43,7 +43,7 @@ namespace Synchronic_World.Utilities
             return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(objectStream);
         }
 
-        public void preprareJsonResponse(HttpResponseBase Response, string jsonStr)
+        public void prepareJsonResponse(HttpResponseBase Response, string jsonStr)
         {
             // Clear drops output buffered earlier; End then ends the request, so code after this
             // call does not run.
@@ -53,7 +53,7 @@ namespace Synchronic_World.Utilities
             Response.End();
         }
 
-        public void preprareTextResponse(HttpResponseBase Response, string text)
+        public void prepareTextResponse(HttpResponseBase Response, string text)
         {
             Response.Clear();
             Response.ContentType = "text/plain; charset=utf-8";
