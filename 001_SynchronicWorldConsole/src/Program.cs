@@ -35,7 +35,7 @@ namespace Synchronic_World_Console
                     case "7": result = Events.updateEvent(url.URIbase + url.updateEvent); break;
                     case "8": result = Events.deleteEvent(url.URIbase + url.deleteEvent); break;
                     case "9": result = Events.ifEventExist(url.URIbase + url.existEvent); break;
-                    case "10": result = Events.listEventBewtween(url.URIbase + url.listEventBetween); break;
+                    case "10": result = Events.listEventBetween(url.URIbase + url.listEventBetween); break;
                     case "11": result = Events.listEventByTypeOrStatus(url.URIbase + url.listEvent); break;
                     case "12": result = Events.deleteCloseEvents(url.URIbase + url.deleteClosedEvents); break;
                     case "13": result = Events.pendingToOpen(url.URIbase + url.pendingToOpen); break;

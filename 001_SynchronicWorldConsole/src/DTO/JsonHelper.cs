@@ -37,7 +37,7 @@ namespace Synchronic_World_Console.DTO
             // The stream must be rewound after writing, or ReadToEnd would return an empty string.
             stream.Position = 0;
             System.IO.StreamReader sr = new System.IO.StreamReader(stream);
-            return (sr.ReadToEnd());
+            return sr.ReadToEnd();
         }
 
         /// <summary>

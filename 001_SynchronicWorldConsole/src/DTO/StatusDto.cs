@@ -7,8 +7,7 @@ namespace Synchronic_World_Console.DTO
         public int StatusId { get; set; }
         public string Name { get; set; }
 
-        // Named as Events.setEventStatus calls it.
-        public static List<StatusDto> getEventsTypeFromJson(string json)
+        public static List<StatusDto> getStatusFromJson(string json)
         {
             return JsonHelper.getInstance().getObjectFromJson<List<StatusDto>>(json);
         }

@@ -59,7 +59,7 @@ namespace Synchronic_World_Console.FONCTION
             client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
             // A non-success HTTP status makes UploadData throw a WebException, so "true" only
             // means the request went through. The response is not read.
-            byte[] responseArray = client.UploadData(uri, postArray);
+            client.UploadData(uri, postArray);
             return true;
         }
 
@@ -134,9 +134,8 @@ namespace Synchronic_World_Console.FONCTION
             client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
             // The body is fixed; only the URI selects the user. The success message below prints
             // whenever UploadData returns without throwing.
-            string data = "delete";
-            byte[] postArray = Encoding.ASCII.GetBytes(data);
-            byte[] responseArray = client.UploadData(uri, postArray);
+            byte[] postArray = Encoding.ASCII.GetBytes("delete");
+            client.UploadData(uri, postArray);
 
             Console.WriteLine("All contribution for the user #"+ id + " have been deleted.");
 
@@ -365,7 +364,7 @@ namespace Synchronic_World_Console.FONCTION
                 // parts, a non-number or an out-of-range value throws and is caught below.
                 DateTime myDate = new DateTime(Int32.Parse(splitDate[2]), Int32.Parse(splitDate[1]), Int32.Parse(splitDate[0]),Int32.Parse(splitDate[3]), Int32.Parse(splitDate[4]), 0, DateTimeKind.Utc);
 
-                return Tuple.Create<bool, DateTime>(true, myDate); ;
+                return Tuple.Create<bool, DateTime>(true, myDate);
 
             }
             catch

@@ -321,7 +321,7 @@ namespace Synchronic_World_Console.FONCTION
         }
 
         //FIND EVENT BETWEEN TWO DATES
-        public static Boolean listEventBewtween(string uri){
+        public static Boolean listEventBetween(string uri){
             //USER CHOICE
             Console.WriteLine("\n # Find event between two dates # \n");
 
@@ -420,10 +420,9 @@ namespace Synchronic_World_Console.FONCTION
 
             // The body is the single word "delete". The response is not read, and the message
             // prints whenever UploadData returns without throwing.
-            var DataString = "delete";
-            byte[] dataStream = Encoding.ASCII.GetBytes(DataString);
+            byte[] dataStream = Encoding.ASCII.GetBytes("delete");
 
-            byte[] result = wc.UploadData(uri, dataStream);
+            wc.UploadData(uri, dataStream);
 
             Console.WriteLine("All Closed events have been deleted.");
 
@@ -438,10 +437,9 @@ namespace Synchronic_World_Console.FONCTION
 
             // The body is the single word "update". As in deleteCloseEvents, success is assumed
             // once UploadData returns.
-            var DataString = "update";
-            byte[] dataStream = Encoding.ASCII.GetBytes(DataString);
+            byte[] dataStream = Encoding.ASCII.GetBytes("update");
 
-            byte[] result = wc.UploadData(uri, dataStream);
+            wc.UploadData(uri, dataStream);
 
             Console.WriteLine("All Pending events have been updated to OPEN");
 
@@ -470,10 +468,9 @@ namespace Synchronic_World_Console.FONCTION
 
             wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
 
-            var DataString = "addUser";
-            byte[] dataStream = Encoding.ASCII.GetBytes(DataString);
+            byte[] dataStream = Encoding.ASCII.GetBytes("addUser");
 
-            byte[] result = wc.UploadData(uri, dataStream);
+            wc.UploadData(uri, dataStream);
 
             Console.WriteLine("User has been added");
 
@@ -536,14 +533,14 @@ namespace Synchronic_World_Console.FONCTION
             // current culture's DateTime format.
             List<EventDto> evenement = EventDto.getEventsFromJson(s);
 
-            foreach(EventDto events in evenement){
-                    Console.Write(events.EventId + "    ");
-                    Console.Write(events.Name + "    ");
-                    Console.Write(events.Address + "    ");
-                    Console.Write(events.Description + "    ");
-                    Console.Write(events.Date + "    ");
-                    Console.Write(events.EventType + "    ");
-                    Console.Write(events.Status);
+            foreach(EventDto evt in evenement){
+                    Console.Write(evt.EventId + "    ");
+                    Console.Write(evt.Name + "    ");
+                    Console.Write(evt.Address + "    ");
+                    Console.Write(evt.Description + "    ");
+                    Console.Write(evt.Date + "    ");
+                    Console.Write(evt.EventType + "    ");
+                    Console.Write(evt.Status);
                     Console.WriteLine();
             }
             return true;
@@ -572,12 +569,12 @@ namespace Synchronic_World_Console.FONCTION
             List<int> idlist = new List<int>();
             List<string> namelist = new List<string>();
 
-            foreach(EventTypeDto event1 in list){
-                Console.Write(event1.EventTypeId + "    ");
-                Console.Write(event1.Name + "    ");
+            foreach(EventTypeDto eventType in list){
+                Console.Write(eventType.EventTypeId + "    ");
+                Console.Write(eventType.Name + "    ");
                 Console.WriteLine();
-                idlist.Add(event1.EventTypeId);
-                namelist.Add(event1.Name);
+                idlist.Add(eventType.EventTypeId);
+                namelist.Add(eventType.Name);
             }
 
             stream.Close();
@@ -617,9 +614,8 @@ namespace Synchronic_World_Console.FONCTION
             Console.WriteLine("\n # Events Status # \n");
             Console.WriteLine("ID---NAME");
 
-            // Statuses are read through a method named for event types. The ids and names are kept
-            // as parallel lists, as in setEventType.
-            var list = StatusDto.getEventsTypeFromJson(json);
+            // The ids and names are kept as parallel lists, as in setEventType.
+            var list = StatusDto.getStatusFromJson(json);
 
             List<int> idlist = new List<int>();
             List<string> namelist = new List<string>();
@@ -710,9 +706,7 @@ namespace Synchronic_World_Console.FONCTION
                 // On failure this computes "0" from the epoch filler, but the loop repeats and
                 // discards it. Example: "01-01-2015-00-00" gives "1420070400". Whole minutes keep
                 // the number integral, so it has no decimal part.
-                var timestamp1 = (verify1.Item2.Subtract(new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc))).TotalSeconds;
-
-                date = "" + timestamp1;
+                date = "" + verify1.Item2.Subtract(new DateTime(1970,1,1,0,0,0,DateTimeKind.Utc)).TotalSeconds;
 
                 
             }

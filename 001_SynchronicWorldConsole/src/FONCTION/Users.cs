@@ -161,8 +161,8 @@ public static string addUser(string uri) {
 
                     
             //OBJECT TO JSON
-            var LstEvent = "user="+Uri.EscapeDataString(JsonHelper.getInstance().getJsonFromObject(userDto,typeof(UserDto)));
-            byte[] dataStream = Encoding.ASCII.GetBytes(LstEvent);
+            var LstUser = "user="+Uri.EscapeDataString(JsonHelper.getInstance().getJsonFromObject(userDto,typeof(UserDto)));
+            byte[] dataStream = Encoding.ASCII.GetBytes(LstUser);
 
 
             Console.WriteLine("User #{0} Update : Name = {1}, Email = {2}.",userDto.UserId,userDto.Pseudo,userDto.Mail);
@@ -201,8 +201,7 @@ public static string addUser(string uri) {
 
         //VERIFY IF AN EMAIL IS VALID
         public static Boolean isEmailValid(String email){
-            Boolean valid = Regex.IsMatch(email, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase);
-            return valid;
+            return Regex.IsMatch(email, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase);
         }
     }
 }
